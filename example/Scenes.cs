@@ -150,7 +150,7 @@ public static class Scenes
                 trigger.AddComponent<TriggerSector>().id = i;
             }
         }
-        gm.bossPref = Prefab<DestroyGameObject>("Boss").gameObject;
+        gm.bossPref = Engine.Prefab(new GameObject("Boss"));
         gm.bossSpawn = Obj("BossSpawn", null, 0, 0, 950).transform;
         gm.carMixer = new AudioMixer { name = "CarMixer" };
         gm.carGroup = new AudioMixerGroup();
