@@ -162,7 +162,7 @@ public static class Program
             else if (c is CanvasGroup)
                 Console.WriteLine("  " + name + ": alpha " + F(((CanvasGroup)c).alpha) + " at " + c.transform.localPosition);
             else if (c is Camera || c is RCC_CarControllerV3)
-                Console.WriteLine("  " + name + ": at " + c.transform.position + " angles " + c.transform.eulerAngles);
+                Console.WriteLine("  " + name + ": at " + c.transform.position + " angles " + c.transform.eulerAngles + (c is RCC_CarControllerV3 && !((RCC_CarControllerV3)c).engineRunning ? " (engine off)" : ""));
         }
         var enemies = Object.FindObjectsOfType<DestroyGameObject>().GroupBy(e => e.name).Select(g => g.Key + " x" + g.Count());
         if (enemies.Any())

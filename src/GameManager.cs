@@ -267,6 +267,7 @@ public class GameManager : MonoBehaviour {
 
     public void Death()
     {
+        death = true;
         AudioManager.inst.StopSound();
 
         AudioManager.inst.music.volume = 0f;
