@@ -134,9 +134,10 @@ public class AudioManager : MonoBehaviour {
 
         source.volume = 0;
 
-        if (source.isPlaying)
-            source.UnPause();
-        else
+        // A paused source does not count as playing, so it is resumed first and only started
+        // when it did not resume.
+        source.UnPause();
+        if (!source.isPlaying)
             source.Play();
 
         while (source.volume <= 0.9f)

@@ -26,7 +26,8 @@ namespace AdColony
 
         public static event Action<InterstitialAd> OnRequestInterstitial;
         public static event Action<string, bool, string, int> OnRewardGranted;
-        public static event Action<InterstitialAd> OnExpiring;
+        /// <summary>Ads here never expire.</summary>
+        public static event Action<InterstitialAd> OnExpiring { add { } remove { } }
         public static event Action<InterstitialAd> OnClosed;
 
         /// <summary>The app id last configured, null before.</summary>
@@ -66,7 +67,6 @@ namespace AdColony
             AppId = null;
             OnRequestInterstitial = null;
             OnRewardGranted = null;
-            OnExpiring = null;
             OnClosed = null;
         }
     }
