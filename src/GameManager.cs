@@ -268,6 +268,7 @@ public class GameManager : MonoBehaviour {
     public void Death()
     {
         death = true;
+        StartCoroutine(CheckInternetConnection());
         AudioManager.inst.StopSound();
 
         AudioManager.inst.music.volume = 0f;
@@ -543,8 +544,6 @@ public class GameManager : MonoBehaviour {
         rcc.KillEngine();
         // The explosion is parented to the car, placed one unit ahead of it and half a unit up.
         Instantiate(explPref, rcc.transform.position + rcc.transform.forward + rcc.transform.up * .5f, rcc.transform.rotation, rcc.transform);
-
-        StartCoroutine(CheckInternetConnection());
 
         // Death freezes time, so the explosion plays for 2 real seconds first.
         yield return new WaitForSecondsRealtime(2f);

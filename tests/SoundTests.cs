@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using DigitalRuby.PyroParticles;
 using UnityEngine;
 using UnityEngine.UI;
@@ -79,16 +77,11 @@ public class SoundTests : ICollisionHandler
     {
         Play.Launch(2);
         Play.Do("wait 0.1");
-        StringWriter said = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(said);
-        AudioManager.inst.Click();
-        AudioManager.inst.PlaySound(0);
-        AudioManager.inst.PlaySound(1);
-        AudioManager.inst.PlaySound(2);
-        Console.SetOut(console);
-        Assert.Equal("ActionSound plays Click,ActionSound plays Coins,EffectSound plays Lose,EffectSound plays Win",
-            string.Join(",", said.ToString().Replace("  ♪ ", "").Trim().Split(Environment.NewLine)));
+        Assert.Contains("ActionSound plays Click", Play.Said("click Menu", "click Menu"));
+        Assert.Contains("ActionSound plays Coins", Play.Said("enter Chest"));
+        Assert.Contains("EffectSound plays Win", Play.Said("enter Sector1", "wait 2"));
+        Assert.Contains("EffectSound plays Lose", Play.Said("click NextSector", "damage 1", "wait 2.1"));
+        Assert.True(AudioManager.inst.anotherMus.isPlaying);
         AudioManager.inst.StopSound();
         Assert.False(AudioManager.inst.action.isPlaying);
         Assert.False(AudioManager.inst.anotherMus.isPlaying);
