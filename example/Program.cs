@@ -58,7 +58,11 @@ public static class Program
                 Click(w[1]);
                 break;
             case "enter":
-                GameObject.Find(w[1]).SendMessage("OnTriggerEnter", Object.FindObjectOfType<RCC_CarControllerV3>().GetComponent<Collider>());
+                GameObject target = GameObject.Find(w[1]);
+                if (!target)
+                    Console.WriteLine(w[1] + " is not shown");
+                else
+                    target.SendMessage("OnTriggerEnter", Object.FindObjectOfType<RCC_CarControllerV3>().GetComponent<Collider>());
                 break;
             case "touch":
                 Frame(new Touch { phase = TouchPhase.Moved, position = new Vector2(500, 500), deltaPosition = new Vector2(n, Number(w[2])) });
