@@ -15,7 +15,7 @@ namespace DigitalRuby.PyroParticles
         public float StartTime = 1f;
         public float StopTime = 1f;
         public float Duration = 2f;
-        public bool Stopping { get; private set; }
+        bool stopping;
         float elapsed;
 
         protected virtual void Awake()
@@ -31,13 +31,13 @@ namespace DigitalRuby.PyroParticles
         protected virtual void Update()
         {
             elapsed += Time.deltaTime;
-            if (!Stopping && elapsed >= Duration)
+            if (!stopping && elapsed >= Duration)
                 Stop();
         }
 
         public virtual void Stop()
         {
-            Stopping = true;
+            stopping = true;
         }
     }
 
@@ -45,7 +45,7 @@ namespace DigitalRuby.PyroParticles
     /// the stop time, then stops it.</summary>
     public class LoopingAudioSource
     {
-        public AudioSource AudioSource { get; private set; }
+        readonly AudioSource AudioSource;
         readonly float startTime, stopTime;
         bool stopping;
 
