@@ -82,8 +82,7 @@ namespace UnityEngine
         {
             frameCount++;
             Time.Advance(dt);
-            List<MonoBehaviour> all = Behaviours();
-            foreach (MonoBehaviour b in all)
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (b && b.enabledCalled && !b.started)
                 {
@@ -91,7 +90,7 @@ namespace UnityEngine
                     Call(b, "Start", null);
                 }
             }
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (b && b.enabledCalled && b.started && b.enabled)
                     Call(b, "Update", null);
@@ -130,11 +129,6 @@ namespace UnityEngine
                 pendingScene = -1;
                 Load(scene);
             }
-        }
-
-        static List<MonoBehaviour> Behaviours()
-        {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
         }
 
         static bool Due(Coroutine c)
