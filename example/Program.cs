@@ -69,7 +69,7 @@ public static class Program
                 break;
             case "pinch":
                 // The fingers land 200 apart, then move apart by D (together when D is negative).
-                Frame(Finger(-100, 0), Finger(100, 0));
+                Frame(Finger(-100, 0, TouchPhase.Began), Finger(100, 0, TouchPhase.Began));
                 Frame(Finger(-100 - n / 2, -n / 2), Finger(100 + n / 2, n / 2));
                 break;
             case "scroll":
@@ -108,9 +108,9 @@ public static class Program
         return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
     }
 
-    static Touch Finger(float x, float dx)
+    static Touch Finger(float x, float dx, TouchPhase phase = TouchPhase.Moved)
     {
-        return new Touch { phase = TouchPhase.Moved, position = new Vector2(500 + x, 500), deltaPosition = new Vector2(dx, 0) };
+        return new Touch { phase = phase, position = new Vector2(500 + x, 500), deltaPosition = new Vector2(dx, 0) };
     }
 
     static void Frame(params Touch[] touches)
@@ -171,6 +171,8 @@ public static class Program
         var enemies = Object.FindObjectsOfType<DestroyGameObject>().GroupBy(e => e.name).Select(g => g.Key + " x" + g.Count());
         if (enemies.Any())
             Console.WriteLine("  enemies: " + string.Join(", ", enemies));
+        if (GameManager.inst)
+            Console.WriteLine("  road blocks on: " + string.Join(", ", GameManager.inst.colliderSectors.Where(r => r.activeSelf).Select(r => r.name)));
         if (AudioManager.inst)
         {
             float volume;

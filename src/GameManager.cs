@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour {
         // Обозначаем дорожные блоки и сбрасываяем остальные
         for (int i = 0; i < colliderSectors.Length; ++i)
         {
-            if (i == 0)
+            if (i == sectorID)
                 colliderSectors[i].SetActive(true);
             else
                 colliderSectors[i].SetActive(false);
@@ -509,9 +509,9 @@ public class GameManager : MonoBehaviour {
 
     private void ScorePlus()
     {
-        // When the round score is zero, nothing is saved or shown and m_score keeps its last
-        // value.
-        if (Score != 0)
+        // A round that ends by death or sector clear fills its panel even with a zero score. On
+        // the way out of the scene (action set) a zero score is skipped, so nothing is added twice.
+        if (Score != 0 || !action)
         {
             int score = PlayerPrefs.GetInt("Score", 0);
             score += Score;
@@ -563,7 +563,7 @@ public class GameManager : MonoBehaviour {
             // The offset lies between -shakeRange/2 and +shakeRange/2; with a range of 10 it is -5
             // to 5.
             float z = Random.value * shakeRange - shakeRange * .5f;
-            hpObj.transform.eulerAngles = new Vector3(originalRotation.x, originalRotation.y, originalRotation.z + z);
+            hpObj.transform.eulerAngles = new Vector3(originalRotation.eulerAngles.x, originalRotation.eulerAngles.y, originalRotation.eulerAngles.z + z);
             yield return null;
         }
         hpObj.transform.rotation = originalRotation;
@@ -584,5 +584,6 @@ public class GameManager : MonoBehaviour {
             watchAD_SectorClear.interactable = true;
             watchAD_GameWin.interactable = true;
         }
+        www.Dispose();
     }
 }

@@ -93,7 +93,10 @@ public class MouseOrbitImproved : MonoBehaviour
 			}
 
 			if (Input.touchCount > 1) {
-				if (Input.GetTouch (0).phase == TouchPhase.Moved || Input.GetTouch (1).phase == TouchPhase.Moved) {
+				// A new pinch measures from the spacing its fingers land at, not the last gesture's.
+				if (Input.GetTouch (0).phase == TouchPhase.Began || Input.GetTouch (1).phase == TouchPhase.Began)
+					lastDist = Vector2.Distance (Input.GetTouch (0).position, Input.GetTouch (1).position);
+				else if (Input.GetTouch (0).phase == TouchPhase.Moved || Input.GetTouch (1).phase == TouchPhase.Moved) {
 					if (useTouch == true) {
 						Touch touchZero = Input.GetTouch (0);
 						Touch touchOne = Input.GetTouch (1);

@@ -29,6 +29,9 @@ public class DeathTests
         Play.Do("damage 1.5", "damage 1");
         Assert.Equal(0f, Play.Find<Image>("HPBar").fillAmount);
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Explosion(Clone)");
+        Play.Do("wait 2.1");
+        Assert.True(Play.Shown("GameOverPanel"));
+        Assert.Equal("0", Play.Find<Text>("GameOverScore").text);
     }
 
     [Fact]

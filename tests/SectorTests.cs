@@ -99,7 +99,10 @@ public class SectorTests
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("SavePoint", 7);
         Play.Launch(2, false);
-        Play.Do("wait 0.1", "enter Sector8", "wait 2", "click NextSector", "wait 0.1");
+        Play.Do("wait 0.1", "enter Sector8", "wait 2");
+        Assert.Equal("Sector 8 passed", Text("SectorPassed"));
+        Assert.Equal("0", Text("SectorScore"));
+        Play.Do("click NextSector", "wait 0.1");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new Vector3(0, 0, 800), Object.FindObjectOfType<RCC_CarControllerV3>().transform.position);
         Assert.Equal(new[] { "RoadBlock8" }, GameManager.inst.colliderSectors.Where(r => r.activeSelf).Select(r => r.name));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -52,8 +53,7 @@ public class StartTests
         Assert.Same(car.transform, Object.FindObjectOfType<RCC_Camera>().playerCar);
         Assert.False(Play.Shown("WeaponSwitch"));
         Assert.Equal(1f, Play.Find<Image>("HPBar").fillAmount);
-        Assert.True(Play.Shown("RoadBlock0"));
-        Assert.False(Play.Shown("RoadBlock3"));
+        Assert.Equal(new[] { "RoadBlock3" }, GameManager.inst.colliderSectors.Where(r => r.activeSelf).Select(r => r.name));
         Assert.False(Play.Shown("Hint"));
 
         Play.Launch(2);

@@ -179,7 +179,7 @@ namespace UnityEngine
 
     /// <summary>A real HTTP GET that honours the usual proxy settings; it is done before the
     /// constructor returns, so a coroutine that yields it goes on in the next frame.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public string error { get; private set; }
         public bool isDone { get; private set; }
@@ -200,6 +200,11 @@ namespace UnityEngine
                 error = e.GetBaseException().Message;
             }
             isDone = true;
+        }
+
+        /// <summary>The response is read whole in the constructor, so nothing is left to release.</summary>
+        public void Dispose()
+        {
         }
     }
 
