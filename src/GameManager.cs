@@ -563,7 +563,7 @@ public class GameManager : MonoBehaviour {
             // The offset lies between -shakeRange/2 and +shakeRange/2; with a range of 10 it is -5
             // to 5.
             float z = Random.value * shakeRange - shakeRange * .5f;
-            hpObj.transform.eulerAngles = new Vector3(originalRotation.eulerAngles.x, originalRotation.eulerAngles.y, originalRotation.eulerAngles.z + z);
+            hpObj.transform.eulerAngles = originalRotation.eulerAngles + new Vector3(0, 0, z);
             yield return null;
         }
         hpObj.transform.rotation = originalRotation;
