@@ -37,7 +37,7 @@ public class AudioManager : MonoBehaviour {
 
 	void Start () {
         // Stored 0 means music on, so a first launch with nothing saved starts with music on.
-        musicOn = PlayerPrefs.GetInt("MusOn", 0) == 0 ? true : false;
+        musicOn = PlayerPrefs.GetInt("MusOn", 0) == 0;
         musicBtn.isOn = musicOn;
         if (musicOn)
         {

@@ -77,7 +77,7 @@ public class MouseOrbitImproved : MonoBehaviour
 				x += cameraSpeed * Time.deltaTime;
 			} else {
 				startTime += Time.deltaTime;
-				isManualRotate = (startTime > endTime) ? false : true;
+				isManualRotate = startTime <= endTime;
 			}
 
 			if (Input.touchCount == 1) {

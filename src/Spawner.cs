@@ -13,7 +13,7 @@ public class Spawner : MonoBehaviour {
         // SavePoint indexes startPoints and Car indexes cars, so both saved values must be in
         // range.
         int i = PlayerPrefs.GetInt("SavePoint", 0);
-        GameObject car = Instantiate(cars[PlayerPrefs.GetInt("Car", 0)], GameManager.inst.startPoints[i].position, GameManager.inst.startPoints[i].rotation) as GameObject;
+        GameObject car = Instantiate(cars[PlayerPrefs.GetInt("Car", 0)], GameManager.inst.startPoints[i].position, GameManager.inst.startPoints[i].rotation);
         if (cam)
         cam.playerCar = car.transform;
         // With fewer than two weapons there is nothing to switch to.
