@@ -464,23 +464,23 @@ public class GameManager : MonoBehaviour {
         resetCar.interactable = false;
 
         Transform location = FindObjectOfType<RCC_CarControllerV3>().transform;
-        float max = float.MaxValue;
+        float nearestDistance = float.MaxValue;
 
-        Transform temp = location;
+        Transform nearest = location;
         // Picks the nearest point of the current sector by squared distance. If the sector has no
-        // points, temp stays the car itself, so the car is only levelled and lifted in place.
+        // points, nearest stays the car itself, so the car is only levelled and lifted in place.
         foreach (Transform t in sectors[sectorID].points)
         {
             float r = (location.position - t.position).sqrMagnitude;
-            if (r < max)
+            if (r < nearestDistance)
             {
-                max = r;
-                temp = t.transform;
+                nearestDistance = r;
+                nearest = t;
             }
         }
         // Only the yaw is kept so the car lands upright, and it is placed 3 units above the point.
-        location.rotation = Quaternion.Euler(0, temp.eulerAngles.y, 0);
-        location.position = new Vector3(temp.position.x, temp.position.y + 3f, temp.position.z);
+        location.rotation = Quaternion.Euler(0, nearest.eulerAngles.y, 0);
+        location.position = new Vector3(nearest.position.x, nearest.position.y + 3f, nearest.position.z);
     }
 
     public void MainMenu(bool score)

@@ -125,11 +125,10 @@ public class MouseOrbitImproved : MonoBehaviour
 
 			var rotation = Quaternion.Euler(y, x, 0);
 			// The camera sits distance units behind the target along the orbit rotation.
-			var position = new Vector3(0, 0, -distance) ;
-			var position2 = rotation * position + target.position;
+			var offset = new Vector3(0, 0, -distance);
 
 			transform.rotation = rotation;
-			transform.position = position2;
+			transform.position = rotation * offset + target.position;
 
 		}
 	}
